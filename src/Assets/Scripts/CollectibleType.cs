@@ -1,0 +1,6 @@
+public enum CollectibleType
+{
+    Common,
+    Magic,
+    Danger
+}
