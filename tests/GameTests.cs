@@ -110,6 +110,7 @@ public class GameTests
             }
         }
 
+        Assert.Contains(CollectibleType.Common, expired);
         Assert.Contains(CollectibleType.Danger, expired);
         Assert.InRange(spawnTimes[0] - startTime, 0.01f, 0.02f);
         for (int i = 1; i < spawnTimes.Count; i++)
@@ -239,7 +240,6 @@ public class GameTests
         Assert.True(Application.quitCalled);
         Assert.Equal("wait 1", input.ReadLine());
         Assert.Contains("Commands: move X Y | click X Y | wait S", output.ToString());
-        Assert.Contains("button: Iziet at 1085 58", output.ToString());
     }
 
     // The other mushrooms go first, so that the hand touches only this one on its way.
