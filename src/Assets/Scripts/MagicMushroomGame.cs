@@ -544,7 +544,7 @@ public class MagicMushroomGame : MonoBehaviour
     private static Sprite CreateDotSprite()
     {
         Texture2D texture = new Texture2D(32, 32, TextureFormat.RGBA32, false);
-        Vector2 center = new Vector2(WorldWidth, WorldWidth);
+        Vector2 center = new Vector2(15.5f, 15.5f);
         for (int y = 0; y < texture.height; y++)
         {
             for (int x = 0; x < texture.width; x++)
