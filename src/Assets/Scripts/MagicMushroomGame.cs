@@ -795,20 +795,20 @@ public class MagicMushroomGame : MonoBehaviour
         {
             for (int x = 0; x < texture.width; x++)
             {
-                Vector2 center = new Vector2(x - 48, y - 48);
+                Vector2 point = new Vector2(x - 48, y - 48);
                 Color pixel = Color.clear;
 
-                if (center.magnitude < 24f)
+                if (point.magnitude < 24f)
                 {
                     pixel = body;
                 }
 
-                if (Mathf.Abs(center.y - 18f) < 8f && Mathf.Abs(center.x) < 34f)
+                if (Mathf.Abs(point.y - 18f) < 8f && Mathf.Abs(point.x) < 34f)
                 {
                     pixel = hat;
                 }
 
-                if (center.y < -12f && Mathf.Abs(center.x) < 28f && Mathf.Abs(center.y) < 36f)
+                if (point.y < -12f && Mathf.Abs(point.x) < 28f && Mathf.Abs(point.y) < 36f)
                 {
                     pixel = new Color(0.47f, 0.31f, 0.18f);
                 }
