@@ -437,7 +437,7 @@ public class MagicMushroomGame : MonoBehaviour
             pageImage.preserveAspect = false;
         }
 
-        GameObject dots = CreatePanel(
+        GameObject titleBar = CreatePanel(
             rulesPage.transform,
             "Mušmires virsraksta josla",
             new Vector2(0.5f, 0.5f),
@@ -445,9 +445,9 @@ public class MagicMushroomGame : MonoBehaviour
             new Vector2(0f, 204f),
             new Vector2(690f, 74f),
             new Color(0.74f, 0.05f, 0.07f, 0.88f));
-        AddMushroomDots(dots.transform);
+        AddMushroomDots(titleBar.transform);
 
-        Text title = CreateText(dots.transform, "Sākuma virsraksts", font, new Vector2(0f, 4f));
+        Text title = CreateText(titleBar.transform, "Sākuma virsraksts", font, new Vector2(0f, 4f));
         title.text = "Burvju sēnes";
         title.fontSize = 42;
         title.color = new Color(1f, 0.91f, 0.24f, 1f);
