@@ -10,7 +10,7 @@ using Xunit;
 // The engine's state is one scene: the tests run one at a time, each on a fresh scene.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// One test a job of shared/JOBS.md, each started as the example starts the game.
+// One test for each thing the player can do, each started as the example starts the game.
 public class GameTests
 {
     private static readonly string[] AfterRoundButtons = { "Spēlēt vēlreiz", "Iziet" };
