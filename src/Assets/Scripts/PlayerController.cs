@@ -7,8 +7,8 @@ public class PlayerController : MonoBehaviour
 
     private Rigidbody2D body;
     private Camera mainCamera;
-    private float halfWidth = 7.5f;
-    private float halfHeight = 4.2f;
+    private float playAreaWidth = 7.5f;
+    private float playAreaHeight = 4.2f;
     private bool movementEnabled = true;
 
     private void Awake()
@@ -41,8 +41,8 @@ public class PlayerController : MonoBehaviour
 
     public void SetBounds(float width, float height)
     {
-        halfWidth = width;
-        halfHeight = height;
+        playAreaWidth = width;
+        playAreaHeight = height;
     }
 
     public void SetMovementEnabled(bool enabled)
@@ -53,7 +53,7 @@ public class PlayerController : MonoBehaviour
     private Vector2 ClampToPlayArea(Vector2 position)
     {
         return new Vector2(
-            Mathf.Clamp(position.x, -halfWidth * 0.47f, halfWidth * 0.47f),
-            Mathf.Clamp(position.y, -halfHeight * 0.48f, halfHeight * 0.36f));
+            Mathf.Clamp(position.x, -playAreaWidth * 0.47f, playAreaWidth * 0.47f),
+            Mathf.Clamp(position.y, -playAreaHeight * 0.48f, playAreaHeight * 0.36f));
     }
 }
