@@ -818,7 +818,7 @@ public class MagicMushroomGame : MonoBehaviour
         }
 
         texture.Apply();
-        return Sprite.Create(texture, new Rect(0, 0, 96, 96), new Vector2(0.5f, 0.5f), 64f);
+        return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 64f);
     }
 
     private static Sprite CreateMushroomSprite(Color cap, bool glow)
@@ -859,7 +859,7 @@ public class MagicMushroomGame : MonoBehaviour
         }
 
         texture.Apply();
-        return Sprite.Create(texture, new Rect(0, 0, 96, 96), new Vector2(0.5f, 0.5f), 64f);
+        return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 64f);
     }
 
     private static Sprite CreateBackgroundSprite()
@@ -877,6 +877,6 @@ public class MagicMushroomGame : MonoBehaviour
         }
 
         texture.Apply();
-        return Sprite.Create(texture, new Rect(0, 0, 128, 128), new Vector2(0.5f, 0.5f), 16f);
+        return Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f), 16f);
     }
 }
