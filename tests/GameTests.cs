@@ -136,8 +136,8 @@ public class GameTests
             }
 
             // Both kinds of sēne first, then each Mušmire, each one alone on the field.
-            bool bothSēnes = collected.Contains(CollectibleType.Common) && collected.Contains(CollectibleType.Magic);
-            if (target.ItemType == CollectibleType.Danger ? !bothSēnes : collected.Contains(target.ItemType))
+            bool bothKindsCollected = collected.Contains(CollectibleType.Common) && collected.Contains(CollectibleType.Magic);
+            if (target.ItemType == CollectibleType.Danger ? !bothKindsCollected : collected.Contains(target.ItemType))
             {
                 continue;
             }
